@@ -211,7 +211,7 @@ public class Levels : MonoBehaviour {
 		fireworksAudio.AddComponent<AudioSource> ();
 		fireworksAudio.GetComponent<AudioSource> ().playOnAwake = false;
 		fireworksAudio.GetComponent<AudioSource> ().clip = fireworksMusic;
-		fireworksAudio.GetComponent<AudioSource> ().outputAudioMixerGroup = victoryGroup;
+		fireworksAudio.GetComponent<AudioSource> ().outputAudioMixerGroup = fireworksGroup;
 		fireworksAudio.GetComponent<AudioSource> ().Play ();
 
 		victorySnapshot.TransitionTo(2f);
